@@ -40,6 +40,16 @@ namespace OPCAutomation
 
     
 
+    /// <summary>
+    /// The server's collection of groups; the program declares no member of it that it calls.
+    /// </summary>
+    [TypeIdentifier]
+    [Guid("28E68F95-8D75-11D1-8DC3-3C302A000000")]
+    [ComImport]
+    public interface OPCGroups : IEnumerable
+    {
+    }
+
     [TypeIdentifier]
     [Guid("28E68F98-8D75-11D1-8DC3-3C302A000000")]
     [DefaultMember("Item")]

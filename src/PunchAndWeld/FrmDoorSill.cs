@@ -79,7 +79,7 @@ namespace PunchAndWeld
             // The thread only creates the timer and then ends. Elapsed events are raised on
             // thread-pool threads.
             System.Timers.Timer aTimer = new System.Timers.Timer();
-            aTimer.Interval = 10;
+            aTimer.Interval = 500;
             aTimer.Enabled = true;
             aTimer.Elapsed += new System.Timers.ElapsedEventHandler(timer_Tick);
         }
@@ -88,7 +88,6 @@ namespace PunchAndWeld
         private void timer_Tick(object sender, EventArgs e)
         {
             label9.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-            Thread.Sleep(500);
         }
         #endregion
 
@@ -363,8 +362,9 @@ namespace PunchAndWeld
                     // The flag is cleared before FrmProScreen3 opens so that only that dialog can
                     // set it. Nothing is saved unless it ends up true.
                     ScanAll.ScanResult = false;
+                    ScanAll.barCode1 = ScanAll.barCode2 = ScanAll.barCode3 = ScanAll.barCode4 = ScanAll.barCode5 = ScanAll.barCode6 = "";
 
-                    OtherPart otherPart = ProScreenFunc.HaveOtherPart(label1.Text.Trim(), zcProductID);
+                    OtherPart otherPart = ProScreenFunc.HaveOtherPart(stationNo, zcProductID);
                     if (otherPart != null && (!string.IsNullOrWhiteSpace(otherPart.productID3) || !string.IsNullOrWhiteSpace(otherPart.productID4) || !string.IsNullOrWhiteSpace(otherPart.productID5)))
                     {
                         FrmProScreen3 f3 = new FrmProScreen3(otherPart);
@@ -400,7 +400,49 @@ namespace PunchAndWeld
             }
         }
 
+        /// <summary>
+        /// Without a vision station: takes the next serial, saves the record with the other parts'
+        /// barcodes, counts the plan, prints the label and shows the new counts.
+        /// </summary>
+        private void AfterScanBarcode(string barcode, string zcPartNo, string ProductID, string zcProductID, string planID, string stationId)
+        {
+            bool isAaa1 = LoadReport();
+            ReportInitialize1();
+            if (!isAaa1)
+            {
+                ReportInitialize();
+            }
+            ProScreenFunc.SavePartAndProduct_New(barcode, ProductID, zcProductID, textBox2.Text.Trim(), textBox2.Text.Trim().Substring(0, 1) + "班", planID, sn,
+                ScanAll.barCode1, ScanAll.barCode2, ScanAll.barCode3, ScanAll.barCode4, ScanAll.barCode5, ScanAll.barCode6,
+                stationId, ConfigurationManager.AppSettings["StationDescription"]);
+            ProScreenFunc.SaveZcCode(barcode, zcPartNo);
+            ProScreenFunc.AddCompleteCountAndFinish(planID);
+            PrintReport();
+            InitProduct();
+            textBox1.SelectAll();
+            textBox1.Focus();
+        }
+
         #region 打印报表
+        /// <summary>
+        /// Loads the label template by the reprint's rule: aaa1.grf for the two part prefixes that
+        /// carry Des and batch, aaa.grf for the rest. True when aaa1.grf is loaded.
+        /// </summary>
+        private bool LoadReport()
+        {
+            bool isAaa1 = zcPartNo.Contains("A2477900588-") || zcPartNo.Contains("A2477900000-");
+            Report.LoadFromFile(Application.StartupPath + (isAaa1 ? "\\aaa1.grf" : "\\aaa.grf"));
+            return isAaa1;
+        }
+
+        private void PrintReport()
+        {
+            if (ConfigurationManager.AppSettings["PrintEnable"].ToString().ToLower() == "true")
+            {
+                Report.Print(false);
+            }
+        }
+
         private void ReportInitialize()
         {
             Report.ParameterByName("SerialNo").Value = sn;
@@ -450,6 +492,7 @@ namespace PunchAndWeld
                     // "1000000", because PadLeft pads but never truncates.
                     aa = SerialNo.Substring(0, SerialNo.Length - 6) + (int.Parse(SerialNo.Substring(SerialNo.Length - 6, 6)) + 1).ToString().PadLeft(6, '0');
                 }
+                sn = aa;
                 Report.ParameterByName("SerialNo").Value = aa;
                 Report.ParameterByName("BarCode").Value = aa + ";24;2217;;.0;" + datetime.ToString("yyyy/MM/dd");
                 Report.ParameterByName("oneBarCode").Value = ouBarCode;
@@ -750,16 +793,18 @@ namespace PunchAndWeld
                     string serialNo = "";
                     string planID_ = "";
                     string productID = "";
+                    LoadReport();
                     ReportInitialize();
                     if (ConfigurationManager.AppSettings["IsHaveVisual"] == "1")
                     {
                         //保存打印条码时间
                         ReportInitialize1();
                         ProScreenFunc.UpdateZcCodeTime(ID, sn);
-                        serialNo = Report.ParameterByName("SerialNo").Value;
+                        serialNo = Report.ParameterByName("SerialNo").Value.ToString();
                     }
 
                     ProScreenFunc.SaveZcData_New(barcode, zcPartNo, serialNo, PlanID: planID, stationID: stationId);
+                    PrintReport();
                 }));
                 #endregion
 

@@ -16,6 +16,24 @@ namespace gregn6Lib
         grpoPortrait,
         grpoLandscape
     }
+    /// <summary>
+    /// Base of every report object; it declares no members of its own that this program calls.
+    /// </summary>
+    [ComImport]
+    [TypeIdentifier]
+    [Guid("6B1C2D7E-3F0A-4E59-9C1D-2A7E5B8F4C31")]
+    public interface IGRObject
+    {
+    }
+    /// <summary>
+    /// The creatable report; new GridppReport() makes the class named by CoClass.
+    /// </summary>
+    [ComImport]
+    [Guid("4FA44042-1421-46DE-9ACA-A44753FF06C6")]
+    [CoClass(typeof(GridppReportClass))]
+    public interface GridppReport : IGridppReport
+    {
+    }
     [TypeIdentifier("4018f953-1bfe-441e-8a04-dc8ba1ff060e", "gregn6Lib._IGridppReportEvents_InitializeEventHandler")]
     public delegate void _IGridppReportEvents_InitializeEventHandler();
     [TypeIdentifier("4018f953-1bfe-441e-8a04-dc8ba1ff060e", "gregn6Lib._IGridppReportEvents_FetchRecordEventHandler")]

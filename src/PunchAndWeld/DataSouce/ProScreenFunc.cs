@@ -1699,6 +1699,53 @@ namespace PunchAndWeld.DataSouce
         }
 
         /// <summary>
+        /// Stamps the record's print time and the serial printed on its label.
+        /// </summary>
+        public static int UpdateZcCodeTime(string ID, string serialNo)
+        {
+            int count = 0;
+            try
+            {
+                string sqlSql = @"
+                                update tb_Punch_Code_Record
+                                               set PrintTime=(select getdate()),SerialNo=@SerialNo
+                                         where ID=@ID
+                            ";
+                count = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@SerialNo", serialNo), Param("@ID", ID));
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// Keeps the label's serial on the station's record for the barcode and plan, then counts
+        /// the plan as AddCompleteCountAndFinish does.
+        /// </summary>
+        public static int SaveZcData_New(string barcode, string zcPartNo, string serialNo, string PlanID, string stationID)
+        {
+            int res = 0;
+            try
+            {
+                string sqlSql = @"
+                                update tb_Punch_Code_Record
+                                               set SerialNo=@SerialNo
+                                         where barcode=@Barcode and PlanID=@PlanID and StationId=@StationId
+                            ";
+                res = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql,
+                    Param("@SerialNo", serialNo), Param("@Barcode", barcode), Param("@PlanID", PlanID), Param("@StationId", stationID));
+                AddCompleteCountAndFinish(PlanID);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
+            }
+            return res;
+        }
+
+        /// <summary>
         /// Returns the newest SerialNo that starts with "partNo.batch". Any '%' or '_' in the
         /// inputs works as a LIKE wildcard. Unlike most methods here, errors are rethrown after
         /// logging, so a failed lookup is never taken for "no serial yet".

@@ -1,0 +1,6 @@
+namespace MESClassLibrary.BLL.Mistake247
+{
+    public class Plan247BLL
+    {
+    }
+}

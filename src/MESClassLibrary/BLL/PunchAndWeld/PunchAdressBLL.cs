@@ -1,0 +1,6 @@
+namespace MESClassLibrary.BLL.PunchAndWeld
+{
+    public class PunchAdressBLL
+    {
+    }
+}

@@ -78,6 +78,10 @@ namespace SqlServerStandIn
             catch (Exception ex) when (ex is IOException || ex is SocketException || ex is ObjectDisposedException)
             {
             }
+            catch (Exception ex)
+            {
+                Program.Log("connection dropped: " + ex);
+            }
             finally
             {
                 batch.Dispose();
@@ -334,6 +338,15 @@ namespace SqlServerStandIn
                                 return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToInt32(b, 4) * 10 / 3.0)).ToString("yyyy-MM-dd HH:mm:ss.fff");
                             default: return (double)BitConverter.ToInt64(b, 0) / 10000;
                         }
+                    }
+                case 0x63: case 0x23: case 0x22:
+                    {
+                        Int();
+                        if (type != 0x22) Skip(5);
+                        int len = Int();
+                        if (len == -1) return DBNull.Value;
+                        byte[] raw = Take(len);
+                        return type == 0x63 ? Encoding.Unicode.GetString(raw) : type == 0x23 ? (object)Encoding.Latin1.GetString(raw) : raw;
                     }
                 case 0x6A: case 0x6C:
                     {

@@ -44,7 +44,7 @@ namespace SqlServerStandIn
     {
         readonly TcpClient client;
         readonly NetworkStream stream;
-        readonly SqlBatch batch = new SqlBatch();
+        readonly SqlBatch batch;
         int packetSize = 4096;
         int spid = 51;
 
@@ -52,6 +52,7 @@ namespace SqlServerStandIn
         {
             this.client = client;
             stream = client.GetStream();
+            batch = new SqlBatch(() => client.Available > 0);
         }
 
         public void Run()

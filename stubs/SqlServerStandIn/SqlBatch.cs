@@ -15,21 +15,24 @@ namespace SqlServerStandIn
     {
         static string dbPath;
         readonly SqliteConnection conn;
+        // True once the client has sent more (an attention): a waiting RECEIVE then answers at once.
+        readonly Func<bool> interrupted;
         const RegexOptions I = RegexOptions.IgnoreCase;
 
         public static void Open(string file, string schemaFile)
         {
             bool isNew = !File.Exists(file);
             dbPath = file;
-            using (var b = new SqlBatch())
+            using (var b = new SqlBatch(() => false))
             {
                 b.Scalar("PRAGMA journal_mode=WAL", null);
                 if (isNew) b.Run(Split(Translate(File.ReadAllText(schemaFile))), new Dictionary<string, object>(), new TdsWriter(), new HashSet<string>());
             }
         }
 
-        public SqlBatch()
+        public SqlBatch(Func<bool> interrupted)
         {
+            this.interrupted = interrupted;
             conn = new SqliteConnection("Data Source=" + dbPath + ";Default Timeout=30");
             conn.Open();
             conn.CreateFunction("getdate", () => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
@@ -68,7 +71,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>The Service Broker statements that SqlDependency.Start and its listener send.</summary>
-        static bool Broker(string sql, Dictionary<string, object> prms, List<string> outputs, TdsWriter w)
+        bool Broker(string sql, Dictionary<string, object> prms, List<string> outputs, TdsWriter w)
         {
             if (sql.Contains("is_broker_enabled"))
             {
@@ -76,7 +79,7 @@ namespace SqlServerStandIn
             }
             else if (sql.Contains("WAITFOR(RECEIVE"))
             {
-                string xml = Notifications.Receive(Convert.ToInt32(prms["@p2"]));
+                string xml = Notifications.Receive(Convert.ToInt32(prms["@p2"]), interrupted);
                 var rows = new List<object[]>();
                 if (xml != null) rows.Add(new object[] { "http://schemas.microsoft.com/SQL/Notifications/QueryNotification", Guid.NewGuid(), xml });
                 WriteResult(w, new[] { "message_type_name", "conversation_handle", "message_body" }, new[] { Col.NVarChar, Col.Guid, Col.Xml }, rows);
@@ -407,7 +410,7 @@ namespace SqlServerStandIn
             }
         }
 
-        public static string Receive(int timeoutMs)
+        public static string Receive(int timeoutMs, Func<bool> interrupted)
         {
             DateTime until = DateTime.Now.AddMilliseconds(timeoutMs);
             lock (gate)
@@ -415,8 +418,8 @@ namespace SqlServerStandIn
                 while (messages.Count == 0)
                 {
                     int left = (int)(until - DateTime.Now).TotalMilliseconds;
-                    if (left <= 0) return null;
-                    Monitor.Wait(gate, left);
+                    if (left <= 0 || interrupted()) return null;
+                    Monitor.Wait(gate, Math.Min(left, 100));
                 }
                 return messages.Dequeue();
             }

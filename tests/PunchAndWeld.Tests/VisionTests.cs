@@ -25,6 +25,7 @@ namespace PunchAndWeld.Tests
         {
             Console.SetOut(stdout);
             Setting("IsHaveVisual", "0");
+            System.Data.SqlClient.SqlDependency.Stop(DBUtility.SqlHelper.SqlConnString);
         }
 
         /// <summary>

@@ -104,16 +104,22 @@ namespace PunchAndWeld.Tests
             {
                 Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !acting.Contains(f));
                 if (top == null || queue.Count == 0) return;
+                if (top.GetType().Name.Contains("MessageBox")) texts.Add(MessageText(top));
+                Action<Form> answer = queue.Dequeue();
                 acting.Add(top);
-                try
+                // Answered from the message loop, not inside Tick: Mono fires no Tick while one runs,
+                // and an answer may open the next dialog.
+                top.BeginInvoke((Action)(() =>
                 {
-                    if (top.GetType().Name.Contains("MessageBox")) texts.Add(MessageText(top));
-                    queue.Dequeue()(top);
-                }
-                finally
-                {
-                    acting.Remove(top);
-                }
+                    try
+                    {
+                        answer(top);
+                    }
+                    finally
+                    {
+                        acting.Remove(top);
+                    }
+                }));
             };
             timer.Start();
             try
@@ -153,10 +159,10 @@ namespace PunchAndWeld.Tests
         /// <summary>Closes a dialog without finishing it.</summary>
         public static readonly Action<Form> Close = f => f.Close();
 
-        /// <summary>Pumps the window's messages until the condition holds or ten seconds pass.</summary>
-        public static bool WaitFor(Func<bool> condition)
+        /// <summary>Pumps the window's messages until the condition holds or the seconds pass.</summary>
+        public static bool WaitFor(Func<bool> condition, int seconds = 10)
         {
-            DateTime until = DateTime.Now.AddSeconds(10);
+            DateTime until = DateTime.Now.AddSeconds(seconds);
             while (!condition() && DateTime.Now < until)
             {
                 Application.DoEvents();

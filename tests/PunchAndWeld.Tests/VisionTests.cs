@@ -40,24 +40,47 @@ namespace PunchAndWeld.Tests
             config.AppSettings.Settings[key].Value = value;
         }
 
+        static void PassVision()
+        {
+            Station.WaitFor(() => false, 2);
+            Station.Sql("update tb_Punch_Code_Record set ToVisual = 0 where PrintTime is null");
+        }
+
         [Fact]
         public void ScannedPartIsPrintedWhenTheVisionSystemPassesIt()
         {
+            string day = DateTime.Now.ToString("yyMMdd");
             using (FrmDoorSill form = Station.Open())
             {
-                Station.Key(form, "textBox2", "A20261213");
+                Station.Key(form, "textBox2", Parts.OrderNo);
                 Station.Key(form, "textBox1", Parts.Barcode);
-                Assert.Equal(1, Convert.ToInt32(Station.Scalar("select count(*) from tb_Punch_Code_Record where PrintTime is null")));
-                Station.WaitFor(() => false);
-                Assert.True(labels.ToString() == "", labels.ToString());
-
-                Station.Sql("update tb_Punch_Code_Record set ToVisual = 0");
+                Assert.Equal(DBNull.Value, Station.Scalar("select PrintTime from tb_Punch_Code_Record where barcode = @p0", Parts.Barcode));
+                PassVision();
                 Assert.True(Station.WaitFor(() => labels.ToString().Contains("[label aaa1.grf]")), labels.ToString());
-                string serial = "A2477900588-01." + DateTime.Now.ToString("yyMMdd") + ".000001";
-                Assert.Contains("SerialNo=" + serial, labels.ToString());
-                Assert.Equal(serial, Station.Scalar("select SerialNo from tb_Punch_Code_Record where PrintTime is not null"));
+                Assert.Contains("SerialNo=A2477900588-01." + day + ".000001", labels.ToString());
+                Assert.Contains("Des=X247S", labels.ToString());
+                Assert.Equal("A2477900588-01." + day + ".000001", Station.Scalar("select SerialNo from tb_Punch_Code_Record where PrintTime is not null"));
                 Assert.Equal(1, Convert.ToInt32(Station.Scalar("select CompleteCount from tb_Plan_Punch")));
+
+                Station.Key(form, "textBox1", "1234567890KLMNOPQRST");
+                PassVision();
+                Assert.True(Station.WaitFor(() => labels.ToString().Contains(".000002")), labels.ToString());
+                Assert.Equal(2, Convert.ToInt32(Station.Scalar("select CompleteCount from tb_Plan_Punch")));
                 Assert.Equal("", Station.ErrorLog());
+            }
+        }
+
+        [Fact]
+        public void NextScanIsRefusedWhileARecordWaitsForItsLabel()
+        {
+            using (FrmDoorSill form = Station.Open())
+            {
+                Station.Key(form, "textBox2", Parts.OrderNo);
+                Station.Key(form, "textBox1", Parts.Barcode);
+                string[] texts = Station.Answer(() => Station.Key(form, "textBox1", "1234567890KLMNOPQRST"), Station.Ok);
+                Assert.Equal(new[] { "存在未打印标签的产品，不允许扫描！" }, texts);
+                Assert.Equal(1, Convert.ToInt32(Station.Scalar("select count(*) from tb_Punch_Code_Record")));
+                Assert.Equal("", labels.ToString());
             }
         }
     }

@@ -1,0 +1,13 @@
+using System.Reflection;
+using Tools;
+
+namespace MESClassLibrary.BLL.Log
+{
+    public class LogErrBLL
+    {
+        public static void AddInfo(string info, MethodBase method)
+        {
+            LogHelper.WriteErrLogBase(info, method.Name);
+        }
+    }
+}

@@ -301,16 +301,16 @@ namespace SqlServerStandIn
             return ms.ToArray();
         }
 
-        /// <summary>Reads a parameter's TYPE_INFO and value; strings, numbers, dates and GUIDs.</summary>
+        /// <summary>Reads a parameter's TYPE_INFO and value: the strings, ints, dates and GUIDs that the program sends.</summary>
         public object TypedValue()
         {
             byte type = Byte();
             switch (type)
             {
-                case 0xE7: case 0xA7: case 0xEF: case 0xAF: case 0xA5: case 0xAD:
+                case 0xE7: case 0xA7:
                     {
                         ushort max = UShort();
-                        if (type != 0xA5 && type != 0xAD) Skip(5);
+                        Skip(5);
                         byte[] raw;
                         if (max == 0xFFFF) raw = Plp();
                         else
@@ -319,43 +319,24 @@ namespace SqlServerStandIn
                             raw = len == 0xFFFF ? null : Take(len);
                         }
                         if (raw == null) return DBNull.Value;
-                        if (type == 0xA5 || type == 0xAD) return raw;
-                        return type == 0xE7 || type == 0xEF ? Encoding.Unicode.GetString(raw) : Encoding.Latin1.GetString(raw);
+                        return type == 0xE7 ? Encoding.Unicode.GetString(raw) : Encoding.Latin1.GetString(raw);
                     }
-                case 0x26: case 0x6D: case 0x68: case 0x6F: case 0x24: case 0x6E:
+                case 0x63:
+                    {
+                        Int();
+                        Skip(5);
+                        int len = Int();
+                        return len == -1 ? (object)DBNull.Value : Encoding.Unicode.GetString(Take(len));
+                    }
+                case 0x26: case 0x6F: case 0x24:
                     {
                         Byte();
                         int len = Byte();
                         if (len == 0) return DBNull.Value;
                         byte[] b = Take(len);
-                        switch (type)
-                        {
-                            case 0x26: return len == 8 ? BitConverter.ToInt64(b, 0) : len == 4 ? BitConverter.ToInt32(b, 0) : len == 2 ? BitConverter.ToInt16(b, 0) : (long)b[0];
-                            case 0x6D: return len == 8 ? BitConverter.ToDouble(b, 0) : BitConverter.ToSingle(b, 0);
-                            case 0x68: return b[0] != 0 ? 1L : 0L;
-                            case 0x24: return new Guid(b).ToString();
-                            case 0x6F:
-                                if (len == 4) return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2)).ToString("yyyy-MM-dd HH:mm:ss.fff");
-                                return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToInt32(b, 4) * 10 / 3.0)).ToString("yyyy-MM-dd HH:mm:ss.fff");
-                            default: return (double)BitConverter.ToInt64(b, 0) / 10000;
-                        }
-                    }
-                case 0x63: case 0x23: case 0x22:
-                    {
-                        Int();
-                        if (type != 0x22) Skip(5);
-                        int len = Int();
-                        if (len == -1) return DBNull.Value;
-                        byte[] raw = Take(len);
-                        return type == 0x63 ? Encoding.Unicode.GetString(raw) : type == 0x23 ? (object)Encoding.Latin1.GetString(raw) : raw;
-                    }
-                case 0x6A: case 0x6C:
-                    {
-                        Byte(); Byte(); Byte();
-                        int len = Byte();
-                        if (len == 0) return DBNull.Value;
-                        Skip(len);
-                        return DBNull.Value;
+                        if (type == 0x26) return len == 8 ? BitConverter.ToInt64(b, 0) : len == 4 ? BitConverter.ToInt32(b, 0) : len == 2 ? BitConverter.ToInt16(b, 0) : (long)b[0];
+                        if (type == 0x24) return new Guid(b).ToString();
+                        return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToInt32(b, 4) * 10 / 3.0)).ToString("yyyy-MM-dd HH:mm:ss.fff");
                     }
                 default:
                     throw new NotSupportedException("parameter type 0x" + type.ToString("X2"));
@@ -365,7 +346,7 @@ namespace SqlServerStandIn
 
     class TdsWriter
     {
-        // Latin1_General_CI_AS, the collation sent at login and with every string column.
+        // SQL_Latin1_General_CP1_CI_AS, the collation sent at login and with every string column.
         public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
         readonly MemoryStream ms = new MemoryStream();
 

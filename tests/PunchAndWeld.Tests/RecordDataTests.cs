@@ -36,6 +36,7 @@ namespace PunchAndWeld.Tests
             Assert.Equal("C2", b4.Rows[0]["barCode2"]);
             Assert.Equal("门槛@", b4.Rows[0]["StationDescription"]);
             Assert.IsType<DateTime>(b4.Rows[0]["CreateTime"]);
+            Station.Sql("update tb_Punch_Code_Record set CreateTime = '2099-01-01 00:00:00' where barcode = 'B4'");
             Assert.Equal("A2548850000.261213.000003", ProScreenFunc.SerialNo("A2548850000", "261213"));
             Assert.Equal("", ProScreenFunc.SerialNo("A2548850000", "261214"));
             Assert.Equal("B3", ProScreenFunc.barCode("A2548850000.261213.000002"));

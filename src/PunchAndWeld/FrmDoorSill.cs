@@ -452,8 +452,7 @@ namespace PunchAndWeld
         }
         private void ReportInitialize1()
         {
-            // This reads the barcode from textBox1, not the one taken from the pending record.
-            string ouBarCode = textBox1.Text.Trim();
+            string ouBarCode = oneBarCode;
             if (ouBarCode.Contains("."))
             {
                 ouBarCode = ProScreenFunc.UniteBarCodeToOne(ouBarCode);

@@ -81,6 +81,11 @@ namespace PunchAndWeld.Tests
                 Assert.Equal(new[] { "存在未打印标签的产品，不允许扫描！" }, texts);
                 Assert.Equal(1, Convert.ToInt32(Station.Scalar("select count(*) from tb_Punch_Code_Record")));
                 Assert.Equal("", labels.ToString());
+
+                PassVision();
+                Assert.True(Station.WaitFor(() => labels.ToString().Contains("[label aaa1.grf]")), labels.ToString());
+                Assert.DoesNotContain("oneBarCode=1234567890KLMNOPQRST", labels.ToString());
+                Assert.Contains("oneBarCode=" + Parts.Barcode, labels.ToString());
             }
         }
     }

@@ -21,15 +21,11 @@ namespace PunchAndWeld.Tests
     {
         public const string StationId = "11111111-1111-1111-1111-111111111111";
 
+        static readonly string LogDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
+
         public static void Sql(string sql, params object[] values)
         {
-            using (var conn = new SqlConnection(DBUtility.SqlHelper.SqlConnString))
-            using (var cmd = new SqlCommand(sql, conn))
-            {
-                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
-                conn.Open();
-                cmd.ExecuteNonQuery();
-            }
+            Scalar(sql, values);
         }
 
         public static object Scalar(string sql, params object[] values)
@@ -53,15 +49,13 @@ namespace PunchAndWeld.Tests
                 "tb_SpecialHybrid", "tb_SpcialStockNo", "tb_SpcialNotFacStockNo", "tb_Assembly_254" })
                 Sql("delete from " + table);
             Sql("insert into tb_Station (StationID, StationNo, Des) values (@p0, 'ZP80', '门槛冲孔')", StationId);
-            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
-            if (Directory.Exists(log)) Directory.Delete(log, true);
+            if (Directory.Exists(LogDir)) Directory.Delete(LogDir, true);
         }
 
         /// <summary>What the error log holds: empty while no data call landed in its catch.</summary>
         public static string ErrorLog()
         {
-            string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
-            return Directory.Exists(log) ? string.Concat(Directory.GetFiles(log, "Err*").Select(File.ReadAllText)) : "";
+            return Directory.Exists(LogDir) ? string.Concat(Directory.GetFiles(LogDir, "Err*").Select(File.ReadAllText)) : "";
         }
 
         public static FrmDoorSill Open()

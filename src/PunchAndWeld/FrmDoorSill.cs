@@ -754,7 +754,14 @@ namespace PunchAndWeld
         private void SQLTableOnChange(object sender, SqlNotificationEventArgs e)
         {
             //修改后，再次监控
-            SqlDependencyWatch();
+            try
+            {
+                SqlDependencyWatch();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrLogBase(ex.ToString(), MethodBase.GetCurrentMethod().Name);
+            }
 
             // This runs on the notification thread, not the UI thread. Report and UI work is
             // marshalled through Invoke below.

@@ -88,5 +88,34 @@ namespace PunchAndWeld.Tests
                 Assert.Contains("oneBarCode=" + Parts.Barcode, labels.ToString());
             }
         }
+
+        [Fact]
+        public void NoticeThatComesWhileTheDatabaseIsUnreachableIsLogged()
+        {
+            FieldInfo connString = typeof(DBUtility.SqlHelper).GetField("SqlConnString");
+            string reachable = DBUtility.SqlHelper.SqlConnString;
+            using (FrmDoorSill form = Station.Open())
+            {
+                Station.Key(form, "textBox2", Parts.OrderNo);
+                Station.Key(form, "textBox1", Parts.Barcode);
+                Station.WaitFor(() => false, 2);
+                // The database goes out of reach for the program once the record has been saved.
+                connString.SetValue(null, reachable.Replace(",14330;", ",1;") + ";Connect Timeout=1");
+                try
+                {
+                    using (var conn = new System.Data.SqlClient.SqlConnection(reachable))
+                    using (var cmd = new System.Data.SqlClient.SqlCommand("update tb_Punch_Code_Record set ToVisual = 0", conn))
+                    {
+                        conn.Open();
+                        cmd.ExecuteNonQuery();
+                    }
+                    Assert.True(Station.WaitFor(() => Station.ErrorLog().Contains("SqlDependencyWatch")), Station.ErrorLog());
+                }
+                finally
+                {
+                    connString.SetValue(null, reachable);
+                }
+            }
+        }
     }
 }

@@ -56,8 +56,6 @@ namespace PunchAndWeld
             stationNo = ConfigurationManager.AppSettings["StationNo"];
             label1.Text = ProScreenFunc.GetStation(stationNo);
             stationId = ProScreenFunc.GetStationId(stationNo);
-            // The clock timer writes label9 from a thread-pool thread, and this relies on
-            // cross-thread access checks being switched off.
             Control.CheckForIllegalCrossThreadCalls = false;
             Thread t1 = new Thread(new ThreadStart(TimeGo));
             t1.Start();
@@ -76,9 +74,10 @@ namespace PunchAndWeld
         /// </summary>
         private void TimeGo()
         {
-            // The thread only creates the timer and then ends. Elapsed events are raised on
-            // thread-pool threads.
+            // The thread only creates the timer and then ends. Elapsed events are marshalled to
+            // the form's thread.
             System.Timers.Timer aTimer = new System.Timers.Timer();
+            aTimer.SynchronizingObject = this;
             aTimer.Interval = 500;
             aTimer.Enabled = true;
             aTimer.Elapsed += new System.Timers.ElapsedEventHandler(timer_Tick);
@@ -783,10 +782,6 @@ namespace PunchAndWeld
                 {
                     ID = dt1.Rows[0]["ID"].ToString();
                     barcode = dt1.Rows[0]["barcode"].ToString();
-                    oneBarCode = barcode;
-                    zcPartNo = dt1.Rows[0]["PartNo"].ToString();
-                    zcPartName = dt1.Rows[0]["ProductName"].ToString();
-                    planID = dt1.Rows[0]["PlanID"].ToString();
                 }
                 else
                 {
@@ -796,6 +791,11 @@ namespace PunchAndWeld
                 #region ui线程
                 this.Invoke(new EventHandler(delegate
                 {
+                    // Set on the UI thread, where a scan also sets and reads these fields.
+                    oneBarCode = barcode;
+                    zcPartNo = dt1.Rows[0]["PartNo"].ToString();
+                    zcPartName = dt1.Rows[0]["ProductName"].ToString();
+                    planID = dt1.Rows[0]["PlanID"].ToString();
                     string serialNo = "";
                     string planID_ = "";
                     string productID = "";

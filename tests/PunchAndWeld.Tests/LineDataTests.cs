@@ -110,7 +110,7 @@ namespace PunchAndWeld.Tests
             Assert.Equal(plan, ProScreenFunc.GetProScreen_1(Station.StationId).Rows[0]["ID"]);
             Assert.Equal(plan, ProScreenFunc.GetProScreenPlan_1(plan, "ZP80", "当前计划").Rows[0]["ID"]);
             Assert.Equal(0, ProScreenFunc.GetProScreenPlan_1(plan, "ZP80", "下一计划").Rows.Count);
-            Assert.Single(ProScreenFunc.QueryPlanDetail_1("", "", "ZP80").Rows);
+            Assert.Single(ProScreenFunc.QueryPlanDetail_1("2026-12-13", "2026-12-13", "ZP80").Rows);
             Assert.Equal("A2548850000", ProScreenFunc.GetProScreenByPlanID_1(plan).Rows[0]["PartNo"]);
             Assert.True(ProScreenFunc.CheckPartAndProduct_1(Parts.AssemblyID, Parts.PartID, Station.StationId));
             Assert.Equal("", ProScreenFunc.HaveOtherPart_1(Station.StationId, Parts.AssemblyID).productID3);

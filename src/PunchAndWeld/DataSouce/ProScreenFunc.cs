@@ -235,10 +235,8 @@ namespace PunchAndWeld.DataSouce
             {
                 if (!code.Contains("."))
                 {
-                    // A length of at least 10 is checked, but Substring(10, 6) needs 16
-                    // characters. A code 10 to 15 characters long throws here. The catch logs it,
-                    // and stockNo keeps its value while batchNo stays "".
-                    if (code.Length > 9)
+                    // Substring(10, 6) needs at least 16 characters; a shorter code is left unsplit.
+                    if (code.Length > 15)
                     {
                         stockNo = code.Substring(0, 10);
                         batchNo = code.Substring(10, 6);
@@ -309,10 +307,7 @@ namespace PunchAndWeld.DataSouce
                         // ','. Data written with ASCII commas comes back as a single element and
                         // is skipped.
                         string[] resArr = obj1.ToString().Split('，');
-                        // The length check allows 2 elements, but element [2] needs 3. Exactly two
-                        // fields throws IndexOutOfRange, which goes to the catch and leaves pID as
-                        // "".
-                        if (resArr.Length >= 2)
+                        if (resArr.Length >= 3)
                         {
                             partNo = resArr[2];
                             string sqlSql2 = @" select partNo from tb_Product where stockNo = @StockNo ";
@@ -2871,10 +2866,12 @@ order by CreateTime desc
                                     "                                    LEFT OUTER JOIN dbo.tb_Product b ON a.PartNo=b.PartNo\r\n" +
                                     "                                    LEFT OUTER JOIN dbo.tb_Station s ON a.StationId=s.StationID\r\n" +
                                     "                                    WHERE s.StationNo= @StationNo" + @"
+                                    and a.CreateTime >= @StartTime and a.CreateTime <= @EndTime
                                     and IsFinish <> 3
                                     order by CreateTime 
                             ";
-                dt = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, strSql, Param("@StationNo", stationNo));
+                dt = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, strSql,
+                    Param("@StartTime", starttime + " 00:00:00"), Param("@EndTime", endtime + " 23:59:59"), Param("@StationNo", stationNo));
 
                 return dt;
             }

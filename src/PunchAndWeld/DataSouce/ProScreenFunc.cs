@@ -316,11 +316,11 @@ namespace PunchAndWeld.DataSouce
                             object obj2 = DBUtility.SqlHelper.ExecuteScalar(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql2, Param("@StockNo", barcode.Substring(0, 10)));
                             if (obj2 != null)
                             {
-                                string suffix = obj2.ToString();
+                                string basePartNo = obj2.ToString();
                                 // The target part number is built from the stock's base part
                                 // number with "-P" removed, followed by the third productInfo
                                 // field. For example, base "X-P" with field "Y" becomes "X-Y".
-                                string partNoNew = suffix.Replace("-P", "") + "-" + partNo;
+                                string partNoNew = basePartNo.Replace("-P", "") + "-" + partNo;
                                 string strSql12 = " select ProductID \r\n" +
                                   "                                  from tb_Product\r\n" +
                                   "                                  where partNo = @PartNo ";
@@ -1750,9 +1750,9 @@ namespace PunchAndWeld.DataSouce
             string no = "";
             try
             {
-                string p = partNo + "." + batch;
-                string stg1 = "select top 1 SerialNo from tb_Punch_Code_Record where SerialNo like @SerialNo order by CreateTime desc";
-                object obj1 = DBUtility.SqlHelper.ExecuteScalar(DBUtility.SqlHelper.SqlConnString, CommandType.Text, stg1, Param("@SerialNo", p + "%"));
+                string prefix = partNo + "." + batch;
+                string strSql = "select top 1 SerialNo from tb_Punch_Code_Record where SerialNo like @SerialNo order by CreateTime desc";
+                object obj1 = DBUtility.SqlHelper.ExecuteScalar(DBUtility.SqlHelper.SqlConnString, CommandType.Text, strSql, Param("@SerialNo", prefix + "%"));
                 if (obj1!=null)
                 {
                     no = obj1.ToString();
@@ -2122,8 +2122,8 @@ namespace PunchAndWeld.DataSouce
             try
             {
                 string sqlSql = "select ID from tb_ScanRecord_Laser where BarCode=@BarCode";
-                DataTable dataTavle = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
-                if (dataTavle!=null && dataTavle.Rows.Count>0)
+                DataTable dataTable = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
+                if (dataTable!=null && dataTable.Rows.Count>0)
                 {
                     flag = true;
                 }
@@ -2144,8 +2144,8 @@ namespace PunchAndWeld.DataSouce
             try
             {
                 string sqlSql = "select ID from tb_ScanRecord_Laser where BarCode=@BarCode union all select ID from  tb_ScanRecord_LaserL  where BarCode=@BarCode";
-                DataTable dataTavle = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
-                if (dataTavle != null && dataTavle.Rows.Count > 0)
+                DataTable dataTable = DBUtility.SqlHelper.GetDataDateTable(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
+                if (dataTable != null && dataTable.Rows.Count > 0)
                 {
                     flag = true;
                 }
@@ -2189,18 +2189,18 @@ namespace PunchAndWeld.DataSouce
 
         public static int AddScanRecord(string barCode)
         {
-            int fla =0;
+            int count = 0;
             try
             {
                 string sqlSql = "insert into tb_ScanRecord_Laser(BarCode) values(@BarCode)";
-                fla = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
-                return fla;
+                count = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
+                return count;
             }
             catch (Exception ex)
             {
                 LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
             }
-            return fla;
+            return count;
         }
 
         /// <summary>
@@ -2209,19 +2209,19 @@ namespace PunchAndWeld.DataSouce
         /// </summary>
         public static int AddScanRecordNew(string barCode,string partCode,string leftOrright,string tableName)
         {
-            int fla =0;
+            int count = 0;
             try
             {
                 string sqlSql = "insert into "+tableName+"(BarCode,LeftOrRight,MCode) values(@BarCode,@LeftOrRight,@MCode)";
-                fla = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql,
+                count = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql,
                     Param("@BarCode", barCode), Param("@LeftOrRight", leftOrright), Param("@MCode", partCode));
-                return fla;
+                return count;
             }
             catch (Exception ex)
             {
                 LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
             }
-            return fla;
+            return count;
         }
 
         /// <summary>
@@ -3179,9 +3179,9 @@ order by CreateTime desc
             string no = "";
             try
             {
-                string p = partNo + "." + batch;
-                string stg1 = "select top 1 SerialNo from tb_Punch_Code_Record_DoorSill_214 where SerialNo like @SerialNo order by CreateTime desc";
-                object obj1 = DBUtility.SqlHelper.ExecuteScalar(DBUtility.SqlHelper.SqlConnString, CommandType.Text, stg1, Param("@SerialNo", p + "%"));
+                string prefix = partNo + "." + batch;
+                string strSql = "select top 1 SerialNo from tb_Punch_Code_Record_DoorSill_214 where SerialNo like @SerialNo order by CreateTime desc";
+                object obj1 = DBUtility.SqlHelper.ExecuteScalar(DBUtility.SqlHelper.SqlConnString, CommandType.Text, strSql, Param("@SerialNo", prefix + "%"));
                 if (obj1 != null)
                 {
                     no = obj1.ToString();
@@ -3793,19 +3793,19 @@ order by CreateTime desc
         #region 上传WMS
         public static int SaveToWmsRecord(string barCode)
         {
-            int fla = 0;
+            int count = 0;
             try
             {
                 string sqlSql = @"
                                 insert into tb_ToWmsRecord(BarCode) values(@BarCode)
                             ";
-                fla = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
+                count = DBUtility.SqlHelper.ExecuteNonQuery(DBUtility.SqlHelper.SqlConnString, CommandType.Text, sqlSql, Param("@BarCode", barCode));
             }
             catch(Exception ex)
             {
                 LogHelper.WriteErrLogBase(ex.ToString(), System.Reflection.MethodInfo.GetCurrentMethod().Name);
             }
-            return fla;
+            return count;
         }
 
         public static bool IsToWms(string barCode)

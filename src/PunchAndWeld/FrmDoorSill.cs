@@ -282,10 +282,7 @@ namespace PunchAndWeld
                 if (barcode.Substring(0, 2) != "22")
                 {
                     string[] SpecialStockNo = ProScreenFunc.GetSpecialStockNo();
-                    // This is the same prefix as barcode1, so both branches look up by the
-                    // ten-character prefix.
-                    string todoodd = barcode.Substring(0, 10);
-                    if (SpecialStockNo.Contains(todoodd))
+                    if (SpecialStockNo.Contains(barcode1))
                     {
                         ProductID = ProScreenFunc.GetProductID(barcode1, "");
                     }
@@ -296,8 +293,7 @@ namespace PunchAndWeld
                         ProductID = ProScreenFunc.GetProductID(barcode);
                         if (string.IsNullOrWhiteSpace(ProductID))
                         {
-                            string todo = barcode.Substring(0, 10);
-                            ProductID = ProScreenFunc.GetProductID(todo, "");
+                            ProductID = ProScreenFunc.GetProductID(barcode1, "");
                         }
                     }
                 }
@@ -797,8 +793,6 @@ namespace PunchAndWeld
                     zcPartName = dt1.Rows[0]["ProductName"].ToString();
                     planID = dt1.Rows[0]["PlanID"].ToString();
                     string serialNo = "";
-                    string planID_ = "";
-                    string productID = "";
                     LoadReport();
                     ReportInitialize();
                     if (ConfigurationManager.AppSettings["IsHaveVisual"] == "1")
